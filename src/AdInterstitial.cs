@@ -83,6 +83,7 @@ public class AdInterstitial : MonoBehaviour
 
 		if (ad_show && NendAdInterstitial.Instance != null)
 		{
+			Show(Type.Default);
 		}
 	}
 

@@ -34,7 +34,7 @@ public class LocalNotificationController : MonoBehaviour
 			if(SaveManager.Instance != null && SaveManager.Instance.Config.IsPush)
 			{
 				DateTime limitTime = DateTime.Now.AddSeconds(Define.LOCAL_NOTIFICATION_LATE_SEC); 
-				Plugins.SendLocalNotification(limitTime.UnixMilliseconds(), LocalNotificationNo, 
+				Plugins.SendLocalNotification(Utility.UnixMilliseconds(limitTime), LocalNotificationNo, 
 					Define.APP_NAME, Define.LOCAL_NOTIFICATION_MESSAGE);
 			}
 		}

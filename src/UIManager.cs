@@ -1,6 +1,5 @@
 using UnityEngine;
 using GooglePlayGames;
-using GoogleMobileAds.Api;
 
 public class UIManager : Singleton<UIManager>
 {

@@ -44,6 +44,13 @@ public class Utility {
 
 	}
 
+	/// <summary>
+	/// 基準より縦長の画面か
+	/// </summary>
+	public static bool IsTall() {
+		return (float)Resolution.height / (float)Resolution.width > Define.BASE_SCREEN_HEIGHT / Define.BASE_SCREEN_WIDTH;
+	}
+
     public static void Nothing()
     {
     }

@@ -1,0 +1,48 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace Tests
+{
+	/// <summary>
+	/// Runs the example host as a child process, so each run starts with fresh static state,
+	/// and splits what it prints into one block per command.
+	/// </summary>
+	static class Host
+	{
+		public static string NewDataDir()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		public static string[] Run(string dataDir, params string[] commands)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				UseShellExecute = false,
+			};
+			info.Environment["GAME_DATA_DIR"] = dataDir;
+			using(Process process = Process.Start(info))
+			{
+				process.StandardInput.Write(string.Join("\n", commands) + "\n");
+				process.StandardInput.Close();
+				string output = process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
+				return ("\n" + output).Split("\n> ");
+			}
+		}
+
+		/// <summary>
+		/// The block of the last command that starts with command.
+		/// </summary>
+		public static string Last(this string[] blocks, string command)
+		{
+			return blocks.Last(b => b.StartsWith(command));
+		}
+	}
+}
