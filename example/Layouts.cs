@@ -257,6 +257,9 @@ namespace Example
 			At(new GameObject("DeadZone"), 30.0f, -9.0f, "Dead");
 			At(new GameObject("MiddleDeadZone"), 40.0f, 0, "MiddleDeadZone");
 
+			Gimmick(At(new GameObject("Dossun"), 24.0f, 6.0f, "Dossun")).velocity = new Vector2(0, -2.0f);
+			Gimmick(At(new GameObject("Block"), 26.0f, 6.0f, "Fixed"));
+
 			GameObject suctionBody = At(new GameObject("SuctionBody"), 14.0f, 6.0f, "Fixed");
 			Add<Rigidbody2D>(suctionBody).gravityScale = 0;
 			Add<Suction>(Obj("Suction", suctionBody)).tag = "Fixed";
@@ -274,6 +277,17 @@ namespace Example
 			Obj("Button", Obj("Bg", tutorialPopup));
 
 			Add<VirtualPrefab>(new GameObject(">PrefabInPrefab Block"));
+		}
+
+		/// <summary>
+		/// A gimmick whose body the stage moves (kinematic: its velocity is what the crush test reads).
+		/// </summary>
+		static Rigidbody2D Gimmick(GameObject go)
+		{
+			Add<GimmickBase>(go);
+			Rigidbody2D body = Add<Rigidbody2D>(go);
+			body.isKinematic = true;
+			return body;
 		}
 
 		static void BuildStageCanvas(GameObject canvas)

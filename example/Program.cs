@@ -76,6 +76,10 @@ namespace Example
 				Touch(rest, words[0] == "touch" ? "OnTriggerEnter2D" : "OnTriggerExit2D");
 				Engine.Step();
 				break;
+			case "hit":
+				Hit(rest.Split(' '));
+				Engine.Step();
+				break;
 			case "background":
 			case "foreground":
 				Engine.ApplicationPause(words[0] == "background");
@@ -115,8 +119,25 @@ namespace Example
 			string[] call = words[1].Split('.');
 			Component target = go.GetComponents().First(c => c.GetType().Name == call[0]);
 			MethodInfo method = target.GetType().GetMethods().First(m => m.Name == call[1] && m.GetParameters().Length == words.Length - 2);
-			object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[2 + i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+			object[] args = method.GetParameters().Select((p, i) => Argument(words[2 + i], p.ParameterType)).ToArray();
 			method.Invoke(target, args);
+		}
+
+		/// <summary>
+		/// "x,y" for a vector, an object's name for a component, else the text converted.
+		/// </summary>
+		static object Argument(string word, Type type)
+		{
+			if(type == typeof(Vector3))
+			{
+				float[] v = word.Split(',').Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+				return new Vector3(v[0], v[1], 0);
+			}
+			if(typeof(Component).IsAssignableFrom(type))
+			{
+				return FindObject(word).GetComponent(type);
+			}
+			return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
 		}
 
 		static IEnumerable<Component> GetComponents(this GameObject go)
@@ -182,11 +203,7 @@ namespace Example
 		/// </summary>
 		static void Touch(string target, string message)
 		{
-			List<GameObject> others = Engine.Objects.Where(o => o.tag == target && o.activeInHierarchy).ToList();
-			if(others.Count == 0)
-			{
-				others = Engine.Objects.Where(o => o.name == target && o.activeInHierarchy).ToList();
-			}
+			List<GameObject> others = Targets(target);
 			foreach(Player player in Engine.Components.OfType<Player>().Where(p => p.gameObject.activeInHierarchy).ToList())
 			{
 				foreach(GameObject other in others)
@@ -199,6 +216,36 @@ namespace Example
 			}
 		}
 
+		/// <summary>
+		/// Contacts in one step: each active player touches the objects tagged (or else named)
+		/// NAME with the contact normal NX NY, for each NAME NX NY given.
+		/// </summary>
+		static void Hit(string[] words)
+		{
+			for(int i = 0; i + 2 < words.Length; i += 3)
+			{
+				Vector2 normal = new Vector2(float.Parse(words[i + 1], CultureInfo.InvariantCulture), float.Parse(words[i + 2], CultureInfo.InvariantCulture));
+				foreach(GameObject other in Targets(words[i]))
+				{
+					Collision2D collision = new Collision2D
+					{
+						collider = other.GetComponent<Collider2D>() ?? other.AddComponent<CircleCollider2D>(),
+						contacts = new[] { new ContactPoint2D { normal = normal } },
+					};
+					foreach(Player player in Engine.Components.OfType<Player>().Where(p => p.gameObject.activeInHierarchy).ToList())
+					{
+						player.gameObject.SendMessage("OnCollisionStay2D", collision);
+					}
+				}
+			}
+		}
+
+		static List<GameObject> Targets(string target)
+		{
+			List<GameObject> found = Engine.Objects.Where(o => o.tag == target && o.activeInHierarchy).ToList();
+			return found.Count > 0 ? found : Engine.Objects.Where(o => o.name == target && o.activeInHierarchy).ToList();
+		}
+
 		//---------------------------------------
 		// 状態
 		//---------------------------------------
@@ -208,12 +255,19 @@ namespace Example
 			GameManager game = GameManager.Instance;
 			if(game != null)
 			{
-				Console.WriteLine("status " + game.GameStatus + " retry " + GameManager.RetryCount);
+				Console.WriteLine("status " + game.GameStatus + " retry " + GameManager.RetryCount + " respawn " + PlayerManager.Instance.IsRespawn + " timescale " + Time.timeScale);
 			}
 			foreach(Player player in Engine.Components.OfType<Player>())
 			{
 				Vector3 pos = player.transform.position;
 				Console.WriteLine(string.Format("{0} active {1} pos {2:F2} {3:F2} size {4}", player.name, player.gameObject.activeSelf, pos.x, pos.y, PlayerManager.Instance.SizeLevel));
+			}
+			Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
+			if(loading != null)
+			{
+				Transform screen = loading.transform.Find("Loading");
+				Console.WriteLine(string.Format("loading {0} slider {1:F2} go {2} text {3}", screen.gameObject.activeSelf, screen.Find("Slider").GetComponent<Slider>().value,
+					screen.Find("Go").GetComponent<Button>().interactable, screen.Find("Text").GetComponent<Text>().text));
 			}
 			if(Camera.main != null)
 			{
@@ -229,8 +283,17 @@ namespace Example
 				AudioSource bgm = sound.transform.Find("Bgm").gameObject.GetComponents().OfType<AudioSource>().FirstOrDefault(a => a.isPlaying);
 				Console.WriteLine(string.Format("bgm {0} volume {1:F2}", bgm != null ? bgm.clip.name : "none", bgm != null ? bgm.volume : 0));
 			}
-			IEnumerable<string> popups = Engine.Objects.Where(o => o.activeInHierarchy && o.transform.parent != null && o.transform.parent.name == "Popup").Select(o => o.name);
-			Console.WriteLine("popups " + string.Join(",", popups));
+			Console.WriteLine("effects " + Engine.Objects.Count(o => o.name == "EffectDie(Clone)"));
+			List<GameObject> popups = Engine.Objects.Where(o => o.activeInHierarchy && o.transform.parent != null && o.transform.parent.name == "Popup").ToList();
+			Console.WriteLine("popups " + string.Join(",", popups.Select(o => o.name)));
+			foreach(GameObject popup in popups)
+			{
+				foreach(Transform child in popup.transform)
+				{
+					Text text = child.GetComponent<Text>();
+					Console.WriteLine(string.Format("  {0}/{1} active {2}{3}", popup.name, child.name, child.gameObject.activeSelf, text != null ? " text " + text.text.Replace("\n", "|") : ""));
+				}
+			}
 			SaveManager save = SaveManager.Instance;
 			if(save != null)
 			{
