@@ -20,6 +20,7 @@ namespace Example
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Layouts.Register();
+			Engine.EachFrame = Stay;
 			SceneManager.LoadScene("Init");
 			Engine.Run(1.0f);
 			string line;
@@ -212,7 +213,27 @@ namespace Example
 					Collider2D theirs = other.GetComponent<Collider2D>() ?? other.AddComponent<CircleCollider2D>();
 					player.gameObject.SendMessage(message, theirs);
 					other.SendMessage(message, own);
+					_Touching.RemoveAll(t => t.Item1 == own && t.Item2 == theirs);
+					if(message == "OnTriggerEnter2D")
+					{
+						_Touching.Add(Tuple.Create(own, theirs));
+					}
 				}
+			}
+		}
+
+		static List<Tuple<Collider2D, Collider2D>> _Touching = new List<Tuple<Collider2D, Collider2D>>();
+
+		/// <summary>
+		/// Triggers touched and not left get OnTriggerStay2D on both sides each frame.
+		/// </summary>
+		static void Stay()
+		{
+			_Touching.RemoveAll(t => t.Item1 == null || t.Item2 == null);
+			foreach(Tuple<Collider2D, Collider2D> t in _Touching.ToList())
+			{
+				t.Item1.SendMessage("OnTriggerStay2D", t.Item2);
+				t.Item2.SendMessage("OnTriggerStay2D", t.Item1);
 			}
 		}
 
@@ -261,6 +282,11 @@ namespace Example
 			{
 				Vector3 pos = player.transform.position;
 				Console.WriteLine(string.Format("{0} active {1} pos {2:F2} {3:F2} size {4}", player.name, player.gameObject.activeSelf, pos.x, pos.y, PlayerManager.Instance.SizeLevel));
+			}
+			foreach(Rigidbody2D body in Engine.Components.OfType<Rigidbody2D>().Where(b => b.GetComponent<Player>() == null))
+			{
+				Vector3 pos = body.transform.position;
+				Console.WriteLine(string.Format("body {0} pos {1:F2} {2:F2} gravity {3}", body.name, pos.x, pos.y, body.gravityScale));
 			}
 			Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
 			if(loading != null)

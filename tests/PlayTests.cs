@@ -87,6 +87,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SuctionPullsItsBodyWithGravityOffUntilThePlayerLeaves()
+		{
+			string[] run = Host.Run(Host.NewDataDir(), Playing.Concat(new[] { "touch Suction", "wait 0.5", "state", "leave Suction", "wait 0.5", "state" }).ToArray());
+
+			Assert.Contains("body SuctionBody pos 11.", run[6]);
+			Assert.Contains("gravity 0", run[6]);
+			Assert.Contains("gravity 1", run.Last("state"));
+		}
+
+		[Fact]
 		public void ClonesAppearBehindOrLevelWithThePointAndSizeStaysInRange()
 		{
 			string[] run = Host.Run(Host.NewDataDir(), Playing.Concat(new[] {

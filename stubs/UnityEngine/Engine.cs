@@ -62,6 +62,11 @@ namespace UnityEngine
 
 		public static void Post(Action action) { _Posted.Add(action); }
 
+		/// <summary>
+		/// Runs at the start of every frame (the host delivers staying contacts here).
+		/// </summary>
+		public static Action EachFrame = () => { };
+
 		public static void Run(float seconds)
 		{
 			int frames = (int)Math.Round(seconds / FrameSec);
@@ -98,6 +103,7 @@ namespace UnityEngine
 				action();
 			}
 
+			EachFrame();
 			RunStarts();
 
 			_FixedAcc += Time.timeScale;
