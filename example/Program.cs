@@ -69,7 +69,8 @@ namespace Example
 				Engine.Step();
 				break;
 			case "drag":
-				Drag(float.Parse(rest, CultureInfo.InvariantCulture));
+				string[] drag = rest.Split(' ');
+				Drag(float.Parse(drag[0], CultureInfo.InvariantCulture), drag.Length > 1 ? float.Parse(drag[1], CultureInfo.InvariantCulture) : 0.5f);
 				break;
 			case "touch":
 			case "leave":
@@ -159,17 +160,18 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Drags the scroll view by dx over half a second and lets go at twice dx a second.
+		/// Drags the scroll view by dx over the seconds (half a second unless given) and lets go
+		/// at dx / seconds a second.
 		/// </summary>
-		static void Drag(float dx)
+		static void Drag(float dx, float seconds)
 		{
 			ScrollRect scroll = UnityEngine.Object.FindObjectOfType<ScrollRect>();
-			const int frames = 30;
+			int frames = Math.Max(1, (int)Math.Round(seconds / Engine.FrameSec));
 			Engine.MouseHeld = true;
 			for(int i = 0; i < frames; ++i)
 			{
 				scroll.content.localPosition += new Vector3(dx / frames, 0, 0);
-				scroll.velocity = new Vector2(dx * 2, 0);
+				scroll.velocity = new Vector2(dx / seconds, 0);
 				Engine.Step();
 			}
 			Engine.MouseHeld = false;
@@ -243,12 +245,20 @@ namespace Example
 			}
 			if(StageManager.Instance != null && SceneManager.GetActiveScene().name == "Select")
 			{
+				Select select = UnityEngine.Object.FindObjectOfType<Select>();
+				Console.WriteLine(string.Format("select content x {0} prev {1} next {2} title {3} iconBaby {4} iconSelect {5}", (int)select.ScrollViewContent.localPosition.x,
+					select.PrevButton.interactable, select.NextButton.interactable, select.TitleText.text, select.IconBaby.activeSelf, select.IconSelect.activeSelf));
+				Collection collection = select.GetComponent<Collection>();
+				Transform grow = collection.ImageBaby.transform.parent.Find("Grow");
+				Console.WriteLine(string.Format("collection name {0} sprite {1} grow {2} play {3}", (collection.Explain.text ?? "").Replace("\n", "\\n"),
+					collection.ImageBaby.sprite != null ? collection.ImageBaby.sprite.name : "none", grow.GetComponent<Button>().interactable, grow.GetComponent<Animator>().GetBool("Play")));
 				foreach(StagePanel panel in Engine.Components.OfType<StagePanel>())
 				{
 					Transform unlock = panel.transform.Find("Unlock");
-					Console.WriteLine(string.Format("panel {0} lock {1} unlock {2} clear {3} perfect {4} baby {5} new {6}", panel.No,
+					Console.WriteLine(string.Format("panel {0} lock {1} unlock {2} clear {3} perfect {4} baby {5} new {6} at {7:F0} {8:F0} sprite {9}", panel.No,
 						panel.transform.Find("Lock").gameObject.activeSelf, unlock.gameObject.activeSelf, unlock.Find("Clear").gameObject.activeSelf,
-						unlock.Find("Perfect").gameObject.activeSelf, panel.transform.Find("Baby").gameObject.activeSelf, panel.transform.Find("Baby/New").gameObject.activeSelf));
+						unlock.Find("Perfect").gameObject.activeSelf, panel.transform.Find("Baby").gameObject.activeSelf, panel.transform.Find("Baby/New").gameObject.activeSelf, panel.transform.localPosition.x, panel.transform.localPosition.y,
+						panel.ImageBaby.sprite != null ? panel.ImageBaby.sprite.name : "none"));
 				}
 			}
 		}
