@@ -209,8 +209,8 @@ public class Share : MonoBehaviour
 	/// </summary>
 	IEnumerator CopyCollectionImage(System.Action act)
 	{
-		// Uses whatever _SharePath currently holds, so a prior Twitter share that set it to a URL
-		// leaves this writing to that value.
+		// A prior Twitter share leaves a URL in _SharePath, so the file path is set again here.
+		_SharePath = Application.persistentDataPath + "/share.png";
 		File.Delete(_SharePath);
 		while(File.Exists(_SharePath))
 		{
