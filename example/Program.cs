@@ -115,8 +115,20 @@ namespace Example
 			string[] call = words[1].Split('.');
 			Component target = go.GetComponents().First(c => c.GetType().Name == call[0]);
 			MethodInfo method = target.GetType().GetMethods().First(m => m.Name == call[1] && m.GetParameters().Length == words.Length - 2);
-			object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[2 + i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+			object[] args = method.GetParameters().Select((p, i) => Arg(words[2 + i], p.ParameterType)).ToArray();
 			method.Invoke(target, args);
+		}
+
+		/// <summary>
+		/// An argument of a click: an Action is a callback that prints "(callback ARG)" when run.
+		/// </summary>
+		static object Arg(string word, Type type)
+		{
+			if(type == typeof(Action))
+			{
+				return (Action)(() => Console.WriteLine("(callback " + word + ")"));
+			}
+			return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
 		}
 
 		static IEnumerable<Component> GetComponents(this GameObject go)
