@@ -126,7 +126,8 @@ namespace Example
 		}
 
 		/// <summary>
-		/// "x,y" for a vector, an object's name for a component, else the text converted.
+		/// "x,y" for a vector, an object's name for a component, a callback that prints
+		/// "(callback ARG)" for an Action, else the text converted.
 		/// </summary>
 		static object Argument(string word, Type type)
 		{
@@ -138,6 +139,10 @@ namespace Example
 			if(typeof(Component).IsAssignableFrom(type))
 			{
 				return FindObject(word).GetComponent(type);
+			}
+			if(type == typeof(Action))
+			{
+				return (Action)(() => Console.WriteLine("(callback " + word + ")"));
 			}
 			return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
 		}
