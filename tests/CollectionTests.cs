@@ -14,7 +14,7 @@ namespace Tests
 		[Fact]
 		public void ABabyOpensWithItsNameClearsItsNewMarkAndGrowsThroughACompletedVideo()
 		{
-			string dir = SelectTests.SaveDir(4, (1, 0, false), (2, 0, false));
+			string dir = Host.SaveDir(4, (1, 0, false), (2, 0, false));
 			string[] run = Host.Run(dir, "click Top Top.OnCollection", "wait 1", "state",
 				"press Content/1/Baby", "state", "video complete", "click Select Collection.OnGrow", "wait 1", "state");
 
@@ -41,7 +41,7 @@ namespace Tests
 		[Fact]
 		public void ACancelledGrowChangesNothing()
 		{
-			string dir = SelectTests.SaveDir(2, (1, 0, false));
+			string dir = Host.SaveDir(2, (1, 0, false));
 			string[] run = Host.Run(dir, "click Top Top.OnCollection", "wait 1", "press Content/0/Baby",
 				"video cancel", "click Select Collection.OnGrow", "wait 1", "state");
 
@@ -55,7 +55,7 @@ namespace Tests
 		[Fact]
 		public void NamesWithAngleBracketsBecomeTwoLines()
 		{
-			string dir = SelectTests.SaveDir(4, (4, 0, false));
+			string dir = Host.SaveDir(4, (4, 0, false));
 			string[] run = Host.Run(dir, "click Top Top.OnCollection", "wait 1", "press Content/3/Baby", "state",
 				"video complete", "click Select Collection.OnGrow", "wait 1", "state");
 
@@ -66,7 +66,7 @@ namespace Tests
 		[Fact]
 		public void EachShareSendsItsIntentOrNativeCallAndTheBabySharesWriteTheSpritesPng()
 		{
-			string dir = SelectTests.SaveDir(4, (1, 0, false), (2, 0, true));
+			string dir = Host.SaveDir(4, (1, 0, false), (2, 0, true));
 			string share = Path.Combine(dir, "share.png");
 			string[] run = Host.Run(dir, "click Top Top.OnCollection", "wait 1", "press Content/0/Baby",
 				"click Select Share.OnShare 2", "wait 0.2", "click Select Share.OnShare 1", "click Select Share.OnShare 4");

@@ -8,34 +8,6 @@ namespace Tests
 	public class GameOverTests
 	{
 		/// <summary>
-		/// A save in SaveManager's layout: config at 0, stage k at 256 + 32*k, 128 stages.
-		/// </summary>
-		static string SaveDir(int[] released, int[] cleared)
-		{
-			string dir = Host.NewDataDir();
-			using(BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(dir, "save.dat"))))
-			{
-				w.Write(2L);
-				w.Write(true);
-				w.Write(true);
-				w.Write(false);
-				w.Write(false);
-				for(int no = 0; no < 128; ++no)
-				{
-					w.Seek(256 + 32 * no, SeekOrigin.Begin);
-					w.Write(released.Contains(no));
-					w.Write(cleared.Contains(no));
-					w.Write(0);
-					w.Write(true);
-					w.Write(false);
-				}
-				w.Seek(256 + 32 * 128 - 1, SeekOrigin.Begin);
-				w.Write((byte)0);
-			}
-			return dir;
-		}
-
-		/// <summary>
 		/// From Top through Select's panel and the loading screen into stage no.
 		/// </summary>
 		static List<string> ToStage(int no)
@@ -64,7 +36,7 @@ namespace Tests
 		[Fact]
 		public void TheThirdGameOverOnStageFourOffersTheVideoThatReleasesTheNextFourStages()
 		{
-			string dir = SaveDir(new[] { 1, 2, 3, 4 }, new[] { 1, 2 });
+			string dir = Host.SaveDir(4, (1, 0, false), (2, 0, false));
 			string[] run = ThreeGameOvers(dir, 4, "video complete", "click Canvas RecommendVideo.OnWatch", "wait 2", "state");
 			string[] states = States(run);
 
@@ -92,10 +64,9 @@ namespace Tests
 		public void OnlyAnUnclearedKeyStageOffersTheVideoOnTheThirdGameOver()
 		{
 			// Stage 3 is no key stage, stage 4 is cleared, stage 8 is the last (never a key stage).
-			int[] all = { 1, 2, 3, 4, 5, 6, 7, 8 };
 			foreach(var (no, cleared) in new[] { (3, new[] { 1, 2 }), (4, new[] { 1, 2, 4 }), (8, new[] { 1, 2 }) })
 			{
-				string[] states = States(ThreeGameOvers(SaveDir(all, cleared), no));
+				string[] states = States(ThreeGameOvers(Host.SaveDir(8, cleared.Select(c => (c, 0, false)).ToArray()), no));
 				Assert.Equal(3, states.Length);
 				foreach(string state in states)
 				{
@@ -108,7 +79,7 @@ namespace Tests
 		[Fact]
 		public void RespawnThroughThePauseVideoRestartsAtTheCheckpointInItsSizeAndCountsARetry()
 		{
-			string dir = SaveDir(new[] { 1, 2, 3, 4 }, new[] { 1, 2 });
+			string dir = Host.SaveDir(4, (1, 0, false), (2, 0, false));
 			List<string> commands = ToStage(3);
 			commands.AddRange(new[] {
 				"tap", "touch WarpIn", "wait 2", "state",
@@ -135,7 +106,7 @@ namespace Tests
 		[Fact]
 		public void PauseStopsTimeAndItsButtonsWaitForTheAdPopupOnTheSecondOpening()
 		{
-			string dir = SaveDir(new[] { 1, 2, 3, 4 }, new[] { 1, 2 });
+			string dir = Host.SaveDir(4, (1, 0, false), (2, 0, false));
 			List<string> commands = ToStage(3);
 			commands.AddRange(new[] {
 				"tap", "hold 0.5", "press Canvas/PauseButton", "state", "press Canvas/Popup/Pause/Respawn", "wait 1.5", "state", "press Canvas/Popup/Pause/Close", "wait 0.5", "state",

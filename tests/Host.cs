@@ -18,6 +18,34 @@ namespace Tests
 			return dir;
 		}
 
+		/// <summary>
+		/// A data folder whose save (SaveManager's layout: config at 0, stage k at 256 + 32 * k)
+		/// releases stages 1..released and clears the given ones, every New mark on.
+		/// </summary>
+		public static string SaveDir(int released, params (int No, int Retry, bool Grow)[] cleared)
+		{
+			string dir = Host.NewDataDir();
+			using(BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(dir, "save.dat"))))
+			{
+				w.Write(2L);
+				w.Write(true);
+				w.Write(true);
+				w.Write(false);
+				w.Write(false);
+				for(int no = 0; no < 128; ++no)
+				{
+					var clear = System.Array.Find(cleared, c => c.No == no);
+					w.Seek(256 + 32 * no, SeekOrigin.Begin);
+					w.Write(no >= 1 && no <= released);
+					w.Write(clear.No == no);
+					w.Write(clear.Retry);
+					w.Write(true);
+					w.Write(clear.Grow);
+				}
+			}
+			return dir;
+		}
+
 		public static string[] Run(string dataDir, params string[] commands)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))

@@ -5,38 +5,10 @@ namespace Tests
 {
 	public class SelectTests
 	{
-		/// <summary>
-		/// A data folder whose save (SaveManager's layout: config at 0, stage k at 256 + 32 * k)
-		/// releases stages 1..released and clears the given ones, every New mark on.
-		/// </summary>
-		internal static string SaveDir(int released, params (int No, int Retry, bool Grow)[] cleared)
-		{
-			string dir = Host.NewDataDir();
-			using(BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(dir, "save.dat"))))
-			{
-				w.Write(2L);
-				w.Write(true);
-				w.Write(true);
-				w.Write(false);
-				w.Write(false);
-				for(int no = 0; no < 128; ++no)
-				{
-					var clear = System.Array.Find(cleared, c => c.No == no);
-					w.Seek(256 + 32 * no, SeekOrigin.Begin);
-					w.Write(no >= 1 && no <= released);
-					w.Write(clear.No == no);
-					w.Write(clear.Retry);
-					w.Write(true);
-					w.Write(clear.Grow);
-				}
-			}
-			return dir;
-		}
-
 		[Fact]
 		public void AReleasedStagePressedOnSelectLoadsWithItsLoadingScreenOnce()
 		{
-			string dir = SaveDir(4, (1, 0, false), (2, 0, false));
+			string dir = Host.SaveDir(4, (1, 0, false), (2, 0, false));
 			string[] run = Host.Run(dir, "click Top Top.OnStart", "wait 1", "state",
 				"click Select Select.OnNextPage", "wait 1", "state", "click Select Select.OnPrevPage", "wait 1", "state",
 				"press Content/2/Unlock", "press Content/3/Unlock", "wait 1", "state");
@@ -60,7 +32,7 @@ namespace Tests
 		[Fact]
 		public void ALongOrFastDragTurnsOnePageAShortSlowOneSpringsBackAndPagesStayInOneToThree()
 		{
-			string dir = SaveDir(2, (1, 0, false));
+			string dir = Host.SaveDir(2, (1, 0, false));
 			string[] run = Host.Run(dir, "click Top Top.OnStart", "wait 1",
 				"drag 700", "wait 1", "state",
 				"drag -200", "wait 1", "state",
@@ -80,7 +52,7 @@ namespace Tests
 		[Fact]
 		public void PanelsShowLockClearAndPerfectAtTheirGridPlaceAndSwitchToBabiesInCollectionMode()
 		{
-			string dir = SaveDir(4, (1, 0, false), (2, 3, false));
+			string dir = Host.SaveDir(4, (1, 0, false), (2, 3, false));
 			string[] run = Host.Run(dir, "click Top Top.OnStart", "wait 1", "state",
 				"click Select Select.OnCollection", "wait 0.1", "state", "click Select Select.OnBack", "wait 1", "state");
 

@@ -21,7 +21,7 @@ namespace Tests
 			string[] run = Host.Run(Host.NewDataDir(), ClearStageOne.Concat(new[] { "click Canvas Clear.OnNextStage", "wait 2", "wait 5",
 				"click Loading Loading.OnTap", "wait 3", "tap", "click Canvas Pause.OnOpen", "click Canvas Pause.OnClose", "click Canvas Pause.OnOpen", "wait 2" }).ToArray());
 
-			Assert.Matches("banner init 360x56 CENTER BOTTOM scale 1.133\n\\[ad\\] banner hidden\n(.*\n)*\\[ad\\] banner shown", run[0]);
+			Assert.Matches("banner init 360x56 CENTER BOTTOM scale 1.133 .*\n\\[ad\\] banner hidden\n(.*\n)*\\[ad\\] banner shown", run[0]);
 			Assert.Contains("[ad] interstitial shown YOUR_NEND_ID", run[5]);
 			Assert.Contains("[ad] rectangle init 350x291 CENTER BOTTOM scale 1.167 x=5 margin 0,0,0,523", run[7]);
 			Assert.Contains("[ad] rectangle shown", run[7]);

@@ -4,9 +4,9 @@ using System;
 using UnityEngine;
 
 //=================================================================================
-// ADG banner
+// ADG view: one set of static settings and state for each view type T
 //=================================================================================
-public static class ADGUnitySDK
+public class ADGView<T>
 {
 	//=== Settings, given before initADG =========
 	public static string IOSLocationID;
@@ -18,14 +18,20 @@ public static class ADGUnitySDK
 	public static int Width;
 	public static int Height;
 	public static float Scale;
+	public static float X;
 	public static int[] Margin = new int[] { 0, 0, 0, 0 };
 
 	/// <summary>
-	/// Whether the banner is on screen.
+	/// Whether the view is on screen.
 	/// </summary>
 	public static bool IsShown { get; private set; }
 
 	private static bool _IsInit = false;
+
+	/// <summary>
+	/// The view's name in the printed lines.
+	/// </summary>
+	private static readonly string _Name = typeof(T) == typeof(ADGUnitySDK) ? "banner" : typeof(T) == typeof(ADGRectangleSDK) ? "rectangle" : "popup rectangle";
 
 	/// <summary>
 	/// Creates the view; the SDK puts it on screen at once, so the game hides it straight after.
@@ -34,21 +40,21 @@ public static class ADGUnitySDK
 	{
 		_IsInit = true;
 		IsShown = true;
-		ServiceLog.Print(FormattableString.Invariant($"[ad] banner init {Width}x{Height} {Horizontal} {Vertical} scale {Scale:0.###}"));
+		ServiceLog.Print(FormattableString.Invariant($"[ad] {_Name} init {Width}x{Height} {Horizontal} {Vertical} scale {Scale:0.###} x={X:0.##} margin {ServiceLog.Margin(Margin)}"));
 	}
 
 	public static void showADG()
 	{
 		if (!_IsInit || IsShown) return;
 		IsShown = true;
-		ServiceLog.Print("[ad] banner shown");
+		ServiceLog.Print(FormattableString.Invariant($"[ad] {_Name} shown {Width}x{Height} x={X:0.##} margin {ServiceLog.Margin(Margin)}"));
 	}
 
 	public static void hideADG()
 	{
 		if (!IsShown) return;
 		IsShown = false;
-		ServiceLog.Print("[ad] banner hidden");
+		ServiceLog.Print("[ad] " + _Name + " hidden");
 	}
 
 	/// <summary>
@@ -59,72 +65,12 @@ public static class ADGUnitySDK
 	}
 
 	/// <summary>
-	/// Moves the view; a line is printed only when a shown view really moves.
-	/// </summary>
-	public static void changeMarginADG(int[] margin)
-	{
-		bool moved = IsShown && ServiceLog.Margin(margin) != ServiceLog.Margin(Margin);
-		Margin = margin;
-		if (moved) ServiceLog.Print("[ad] banner margin " + ServiceLog.Margin(Margin));
-	}
-}
-
-//=================================================================================
-// ADG rectangle
-//=================================================================================
-public static class ADGRectangleSDK
-{
-	//=== Settings, given before initADG =========
-	public static string IOSLocationID;
-	public static string AndroidLocationID;
-	public static string AdType;
-	public static string Horizontal;
-	public static string Vertical;
-	public static bool IsIOSEasyPosition;
-	public static int Width;
-	public static int Height;
-	public static float Scale;
-	public static float X;
-	public static int[] Margin = new int[] { 0, 0, 0, 0 };
-
-	/// <summary>
-	/// Whether the rectangle is on screen.
-	/// </summary>
-	public static bool IsShown { get; private set; }
-
-	private static bool _IsInit = false;
-
-	/// <summary>
-	/// Creates the view; the SDK puts it on screen at once, so the game hides it straight after.
-	/// </summary>
-	public static void initADG()
-	{
-		_IsInit = true;
-		IsShown = true;
-		ServiceLog.Print(FormattableString.Invariant($"[ad] rectangle init {Width}x{Height} {Horizontal} {Vertical} scale {Scale:0.###} x={X:0.##} margin {ServiceLog.Margin(Margin)}"));
-	}
-
-	public static void showADG()
-	{
-		if (!_IsInit || IsShown) return;
-		IsShown = true;
-		ServiceLog.Print(FormattableString.Invariant($"[ad] rectangle shown {Width}x{Height} x={X:0.##} margin {ServiceLog.Margin(Margin)}"));
-	}
-
-	public static void hideADG()
-	{
-		if (!IsShown) return;
-		IsShown = false;
-		ServiceLog.Print("[ad] rectangle hidden");
-	}
-
-	/// <summary>
 	/// Requests the next ad.
 	/// </summary>
 	public static void loadADG()
 	{
 		if (!_IsInit) return;
-		ServiceLog.Print("[ad] rectangle load");
+		ServiceLog.Print("[ad] " + _Name + " load");
 	}
 
 	/// <summary>
@@ -134,75 +80,27 @@ public static class ADGRectangleSDK
 	{
 		bool moved = IsShown && ServiceLog.Margin(margin) != ServiceLog.Margin(Margin);
 		Margin = margin;
-		if (moved) ServiceLog.Print("[ad] rectangle margin " + ServiceLog.Margin(Margin));
+		if (moved) ServiceLog.Print("[ad] " + _Name + " margin " + ServiceLog.Margin(Margin));
 	}
 }
 
-//=================================================================================
-// ADG popup rectangle
-//=================================================================================
-public static class ADGRectanglePopupSDK
+/// <summary>
+/// ADG banner.
+/// </summary>
+public sealed class ADGUnitySDK : ADGView<ADGUnitySDK>
 {
-	//=== Settings, given before initADG =========
-	public static string IOSLocationID;
-	public static string AndroidLocationID;
-	public static string AdType;
-	public static string Horizontal;
-	public static string Vertical;
-	public static bool IsIOSEasyPosition;
-	public static int Width;
-	public static int Height;
-	public static float Scale;
-	public static float X;
-	public static int[] Margin = new int[] { 0, 0, 0, 0 };
+}
 
-	/// <summary>
-	/// Whether the popup rectangle is on screen.
-	/// </summary>
-	public static bool IsShown { get; private set; }
+/// <summary>
+/// ADG rectangle.
+/// </summary>
+public sealed class ADGRectangleSDK : ADGView<ADGRectangleSDK>
+{
+}
 
-	private static bool _IsInit = false;
-
-	/// <summary>
-	/// Creates the view; the SDK puts it on screen at once, so the game hides it straight after.
-	/// </summary>
-	public static void initADG()
-	{
-		_IsInit = true;
-		IsShown = true;
-		ServiceLog.Print(FormattableString.Invariant($"[ad] popup rectangle init {Width}x{Height} {Horizontal} {Vertical} scale {Scale:0.###} x={X:0.##} margin {ServiceLog.Margin(Margin)}"));
-	}
-
-	public static void showADG()
-	{
-		if (!_IsInit || IsShown) return;
-		IsShown = true;
-		ServiceLog.Print(FormattableString.Invariant($"[ad] popup rectangle shown {Width}x{Height} x={X:0.##} margin {ServiceLog.Margin(Margin)}"));
-	}
-
-	public static void hideADG()
-	{
-		if (!IsShown) return;
-		IsShown = false;
-		ServiceLog.Print("[ad] popup rectangle hidden");
-	}
-
-	/// <summary>
-	/// Requests the next ad.
-	/// </summary>
-	public static void loadADG()
-	{
-		if (!_IsInit) return;
-		ServiceLog.Print("[ad] popup rectangle load");
-	}
-
-	/// <summary>
-	/// Moves the view; a line is printed only when a shown view really moves.
-	/// </summary>
-	public static void changeMarginADG(int[] margin)
-	{
-		bool moved = IsShown && ServiceLog.Margin(margin) != ServiceLog.Margin(Margin);
-		Margin = margin;
-		if (moved) ServiceLog.Print("[ad] popup rectangle margin " + ServiceLog.Margin(Margin));
-	}
+/// <summary>
+/// ADG popup rectangle.
+/// </summary>
+public sealed class ADGRectanglePopupSDK : ADGView<ADGRectanglePopupSDK>
+{
 }
