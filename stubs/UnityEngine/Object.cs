@@ -158,8 +158,15 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		/// <summary>
+		/// Calls the method by name on every script of this object; inactive objects get none.
+		/// </summary>
 		public void SendMessage(string methodName, object value)
 		{
+			if(!activeInHierarchy)
+			{
+				return;
+			}
 			foreach(Component c in _Components.ToArray())
 			{
 				if(c is MonoBehaviour && !c._Destroyed)
