@@ -36,7 +36,7 @@ namespace UnityEngine
 		public static bool MouseHeld { get; set; }
 		public static IEnumerable<GameObject> Objects { get { return _Objects.ToArray(); } }
 		public static IEnumerable<Component> Components { get { return _Components.ToArray(); } }
-		public static IEnumerable<GameObject> Roots
+		static IEnumerable<GameObject> Roots
 		{
 			get { return _Objects.FindAll(o => o.transform.parent == null); }
 		}
