@@ -212,7 +212,7 @@ namespace Example
 		static void Touch(string target, string message)
 		{
 			List<GameObject> others = Targets(target);
-			foreach(Player player in Engine.Components.OfType<Player>().Where(p => p.gameObject.activeInHierarchy).ToList())
+			foreach(Player player in ActivePlayers())
 			{
 				foreach(GameObject other in others)
 				{
@@ -260,12 +260,17 @@ namespace Example
 						collider = other.GetComponent<Collider2D>() ?? other.AddComponent<CircleCollider2D>(),
 						contacts = new[] { new ContactPoint2D { normal = normal } },
 					};
-					foreach(Player player in Engine.Components.OfType<Player>().Where(p => p.gameObject.activeInHierarchy).ToList())
+					foreach(Player player in ActivePlayers())
 					{
 						player.gameObject.SendMessage("OnCollisionStay2D", collision);
 					}
 				}
 			}
+		}
+
+		static List<Player> ActivePlayers()
+		{
+			return Engine.Components.OfType<Player>().Where(p => p.gameObject.activeInHierarchy).ToList();
 		}
 
 		static List<GameObject> Targets(string target)
