@@ -93,6 +93,8 @@ namespace Example
 			Add<ParsePushReceiver>(init);
 			Add<AdBanner>(init);
 			Add<AdFive>(init);
+			Add<AdRectangle>(init);
+			Add<AdRectanglePopup>(init);
 			Add<GoogleAnalyticsV4>(init);
 		}
 
@@ -214,10 +216,15 @@ namespace Example
 				At(Obj("Ground" + i, bg), i * 20.0f, -9.0f, "Bg");
 			}
 
+			// The pause button's Update runs before the players', so a finger held on it is never a tap.
+			GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
+			Add<Pause>(canvas);
+
 			for(int i = 0; i < 3; ++i)
 			{
 				GameObject player = At(new GameObject("Player" + i), -2.0f, 0, "Player");
-				Add<Rigidbody2D>(player);
+				// The middle size's gravity (its mass is the default 1), which Player applies only when the size changes.
+				Add<Rigidbody2D>(player).gravityScale = 0.5f;
 				Add<CircleCollider2D>(player);
 				Add<SpriteRenderer>(player);
 				Add<Animator>(player).enabled = false;
@@ -229,7 +236,6 @@ namespace Example
 				Add<SpriteRenderer>(Obj("Tail1", tail));
 			}
 
-			GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
 			GameObject manager = Manager(canvas);
 			Add<GameManager>(manager);
 			Add<PlayerManager>(manager);
@@ -296,7 +302,7 @@ namespace Example
 			Clear clear = Add<Clear>(canvas);
 			GameOver gameOver = Add<GameOver>(canvas);
 			RecommendVideo recommend = Add<RecommendVideo>(canvas);
-			Pause pause = Add<Pause>(canvas);
+			Pause pause = canvas.GetComponent<Pause>();
 			Adpopup adpopup = Add<Adpopup>(canvas);
 			Add<Share>(canvas);
 			Button("PauseButton", canvas, pause.OnOpen);

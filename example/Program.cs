@@ -94,6 +94,17 @@ namespace Example
 			case "video":
 				AdstirVideoReward.NextResult = (AdstirVideoReward.Result)Enum.Parse(typeof(AdstirVideoReward.Result), rest, true);
 				break;
+			case "adfail":
+				GameObject listener = FindObject("Init");
+				if(rest == "popup")
+				{
+					ADGRectanglePopupSDK.FailNextReceive(listener);
+				}
+				else
+				{
+					ADGRectangleSDK.FailNextReceive(listener);
+				}
+				break;
 			case "state":
 				State();
 				break;
@@ -306,6 +317,10 @@ namespace Example
 				Transform screen = loading.transform.Find("Loading");
 				Console.WriteLine(string.Format("loading {0} slider {1:F2} go {2} text {3}", screen.gameObject.activeSelf, screen.Find("Slider").GetComponent<Slider>().value,
 					screen.Find("Go").GetComponent<Button>().interactable, screen.Find("Text").GetComponent<Text>().text));
+			}
+			if(SceneManager.GetActiveScene().name == "Top")
+			{
+				Console.WriteLine("newmark " + string.Join(" ", FindObject("NewMark").transform.Cast<Transform>().Select(t => t.name + " " + t.gameObject.activeSelf)));
 			}
 			if(Camera.main != null)
 			{

@@ -159,6 +159,7 @@ public class VideoManager : Singleton<VideoManager>
         Debug.Log("Adstir OnCancel.");
         _IsLoad = false;
         _IsPrepareShow = false;
+        _CallbackComplate = null;
         if (Obj != null)
         {
             Obj.SendMessage("CB_Cancel");

@@ -104,6 +104,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ACancelledRespawnVideoRespawnsNobodyWhenTheReloadAfterItFails()
+		{
+			string dir = Host.SaveDir(4, (1, 0, false), (2, 0, false));
+			List<string> commands = ToStage(3);
+			commands.AddRange(new[] { "tap", "touch WarpIn", "wait 2",
+				"press Canvas/PauseButton", "video cancel", "press Canvas/Popup/Pause/Respawn", "video fail", "wait 1", "state" });
+			string[] run = Host.Run(dir, commands.ToArray());
+
+			Assert.Contains("[ad] video load failed", run.Last("wait 1"));
+			Assert.Contains("status Game retry 0 respawn True", run.Last("state"));
+			Assert.Contains("Player0 active True pos 20.00", run.Last("state"));
+			Assert.Contains("popups Pause\n", run.Last("state"));
+		}
+
+		[Fact]
+		public void AFingerHeldOnThePauseButtonDoesNotLiftThePlayer()
+		{
+			string[] run = Host.Run(Host.NewDataDir(), "click Top Top.OnStart", "wait 2", "tap", "state",
+				"click Canvas Pause.OnPointerDown", "hold 1", "click Canvas Pause.OnPointerUp", "state");
+			float Y(string state) { return float.Parse(state.Split('\n').First(l => l.StartsWith("Player0")).Split(' ')[5], System.Globalization.CultureInfo.InvariantCulture); }
+
+			Assert.True(Y(run.Last("state")) < Y(run.First(b => b.StartsWith("state"))) - 1.0f);
+		}
+
+		[Fact]
 		public void PauseStopsTimeAndItsButtonsWaitForTheAdPopupOnTheSecondOpening()
 		{
 			string dir = Host.SaveDir(4, (1, 0, false), (2, 0, false));

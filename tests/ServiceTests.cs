@@ -37,6 +37,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AFailedRectangleOrPopupRectangleAdIsLoadedAgain()
+		{
+			string[] run = Host.Run(Host.NewDataDir(), "click Top Top.OnStart", "wait 2", "tap", "adfail rectangle",
+				"click Canvas Pause.OnOpen", "click Canvas Pause.OnClose", "adfail popup", "click Canvas Pause.OnOpen", "wait 2");
+
+			Assert.Matches("\\[ad\\] rectangle receive failed\n(.*\n)*\\[ad\\] rectangle load", run[5] + run[6]);
+			Assert.Matches("\\[ad\\] popup rectangle receive failed\n(.*\n)*\\[ad\\] popup rectangle load", run[9]);
+		}
+
+		[Fact]
 		public void AVideoThatNeverAnswersFailsAfterThreeSecondsAndRunsTheRespawnOnce()
 		{
 			string[] run = Host.Run(Host.NewDataDir(), "click Top Top.OnStart", "wait 2", "tap", "hold 7", "video none",

@@ -29,6 +29,11 @@ public class ADGView<T>
 	private static bool _IsInit = false;
 
 	/// <summary>
+	/// The object that hears of the next failed receive; null while receives succeed.
+	/// </summary>
+	private static GameObject _FailListener;
+
+	/// <summary>
 	/// The view's name in the printed lines.
 	/// </summary>
 	private static readonly string _Name = typeof(T) == typeof(ADGUnitySDK) ? "banner" : typeof(T) == typeof(ADGRectangleSDK) ? "rectangle" : "popup rectangle";
@@ -41,6 +46,7 @@ public class ADGView<T>
 		_IsInit = true;
 		IsShown = true;
 		ServiceLog.Print(FormattableString.Invariant($"[ad] {_Name} init {Width}x{Height} {Horizontal} {Vertical} scale {Scale:0.###} x={X:0.##} margin {ServiceLog.Margin(Margin)}"));
+		Receive();
 	}
 
 	public static void showADG()
@@ -71,6 +77,28 @@ public class ADGView<T>
 	{
 		if (!_IsInit) return;
 		ServiceLog.Print("[ad] " + _Name + " load");
+		Receive();
+	}
+
+	/// <summary>
+	/// Host control: the next ad that initADG or loadADG asks for fails to arrive, and listener
+	/// gets ADGFailedToReceiveAd on the frame after.
+	/// </summary>
+	public static void FailNextReceive(GameObject listener)
+	{
+		_FailListener = listener;
+	}
+
+	/// <summary>
+	/// The asked-for ad arrives, unless its receive was set to fail.
+	/// </summary>
+	private static void Receive()
+	{
+		GameObject listener = _FailListener;
+		if (listener == null) return;
+		_FailListener = null;
+		ServiceLog.Print("[ad] " + _Name + " receive failed");
+		Engine.Post(() => listener.SendMessage("ADGFailedToReceiveAd", "no ad"));
 	}
 
 	/// <summary>
