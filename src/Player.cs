@@ -357,6 +357,8 @@ public class Player : MonoBehaviour
 		for(int i=0, childCount = _Tail.transform.childCount; i<childCount; ++i)
 		{
 			SpriteRenderer spr = _Tail.transform.GetChild(i).GetComponent<SpriteRenderer>();
+			if(spr == null)
+				continue;
 			var color = spr.color;
 			color.a = a;
 			spr.color = color;
@@ -591,8 +593,9 @@ public class Player : MonoBehaviour
 		_TimerWarp = 0.0f;
 		
 		_SaveConstraints = _Rigid.constraints;
+		_SaveLayer = gameObject.layer;
 		// Position is frozen during the warp; the saved constraints are restored when it is
-		// released.
+		// released, or by FinishWarp when the warp ends early.
 		_Rigid.constraints = RigidbodyConstraints2D.FreezePosition;
 		_IsCheckScalingWall = false;
 
@@ -632,7 +635,6 @@ public class Player : MonoBehaviour
 			// Reuses the timer as a countdown of the exit warp's interval.
 			_TimerWarp = WarpManager.Instance.GetInteval(_ToWarp);
 
-			_SaveLayer = gameObject.layer;
 			// Moved to layer 11 while waiting at the exit; FinishWarp restores the saved layer.
 			gameObject.layer = 11;
 		}
@@ -678,5 +680,6 @@ public class Player : MonoBehaviour
 		transform.localScale = scale;
 
 		gameObject.layer = _SaveLayer;
+		_Rigid.constraints = _SaveConstraints;
 	}
 }

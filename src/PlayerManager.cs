@@ -82,14 +82,11 @@ public class PlayerManager : Singleton<PlayerManager> {
 
     // 生きているプレイヤーの確認(最前線の位置も確認しておく)
     foreach(Player pl in _Player) {
-      // Stops at the first active player, so headPos is that player's position rather than a scan
-      // of all players.
       if(pl.gameObject.activeSelf) { // 表示している
         isAlive = true;
         if(pl.transform.position.x >= headPos.x) { // 最前線的な
           headPos = pl.transform.position;
         }
-        break;
       }
     }
     

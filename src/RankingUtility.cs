@@ -38,8 +38,8 @@ public class RankingUtility {
 			    // Rank is only read inside this callback because LoadScores fills the leaderboard
 			    // asynchronously.
 			    lb.LoadScores ( ( bool result ) => {
-            if(CallbackRanking != null) {
-              // Callback is not run when sign-in fails.
+            if(CallbackRanking != null && lb.localUserScore != null) {
+              // Callback is not run when sign-in fails or the user has no score.
               CallbackRanking(lb.localUserScore.rank);
             }
 			    });
@@ -78,7 +78,7 @@ public class RankingUtility {
         ILeaderboard lb = Social.CreateLeaderboard();
         lb.id = Define.RANKING_ID;
         lb.LoadScores((bool result)=>{
-          if(CallbackRanking != null) {
+          if(CallbackRanking != null && lb.localUserScore != null) {
             CallbackRanking(lb.localUserScore.rank);
           }
         });

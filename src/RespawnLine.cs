@@ -10,7 +10,8 @@ public class RespawnLine : MonoBehaviour {
   const float Z = -1;
   
   LineRenderer _Line;
-  Vector3 _OldPos;
+  // NaN differs from every position, so the first Update always sets the line.
+  Vector3 _OldPos = new Vector3(float.NaN, float.NaN, float.NaN);
     
 	void Start () {
     _Line = GetComponent<LineRenderer>();

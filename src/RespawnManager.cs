@@ -27,8 +27,8 @@ public class RespawnManager : Singleton<RespawnManager> {
     
     // ワールド座標のx軸の大きさで降順ソートする(大きいほうが速い)
     _List.Sort((Respawn a, Respawn b) => {
-      // Sorted by x from right to left; differences below 1 are truncated to 0 and count as equal.
-      return (int)(b.transform.position.x - a.transform.position.x);
+      // Sorted by x from right to left.
+      return b.transform.position.x.CompareTo(a.transform.position.x);
     }); 
 
   }

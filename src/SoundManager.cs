@@ -185,6 +185,8 @@ public class SoundManager : Singleton<SoundManager>
 		}
 		else
 		{
+			// Ends a fade-out still running from StopBgm, so it does not stop the new track.
+			_BgmVolFade = VolumeFade.None;
 			_CurrentBgm.volume = _DefaultBgmVolume * BgmConfigVolume;
 		}
 	}
@@ -207,7 +209,7 @@ public class SoundManager : Singleton<SoundManager>
 				_BgmVolFade = VolumeFade.Out;
 				_BgmFadeTime = time;
 			}
-			else
+			else if(_CurrentBgm != null)
 			{
 				_CurrentBgm.Stop();
 			}

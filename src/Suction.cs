@@ -57,7 +57,8 @@ public class Suction : MonoBehaviour
 
 	public void OnTriggerExit2D(Collider2D collision)
 	{
-		if(_IsAction)
+		// Only the player being pulled ends the suction.
+		if(_IsAction && collision.transform == _Player)
 		{
 			_IsAction = false;
 			_Rigid.gravityScale = 1;

@@ -51,6 +51,7 @@ public class Tail : MonoBehaviour
 		if(_TailAlpha.Count == 0)
 			return;
 		
+		int index = 0;
 		for(int i = 0; i < transform.childCount; ++i)
 		{
 			Transform part = transform.GetChild(i);
@@ -61,9 +62,8 @@ public class Tail : MonoBehaviour
 			if(sprite == null)
 				continue;
 
-			// Indexing by child position assumes every child had a SpriteRenderer at save time;
-			// otherwise colors shift or go out of range.
-			sprite.color = _TailAlpha[i];
+			// Colors were saved only for children with a SpriteRenderer, in child order.
+			sprite.color = _TailAlpha[index++];
 		}
 
 		_TailAlpha.Clear();

@@ -89,11 +89,23 @@ namespace Tests
 		[Fact]
 		public void SuctionPullsItsBodyWithGravityOffUntilThePlayerLeaves()
 		{
-			string[] run = Host.Run(Host.NewDataDir(), Playing.Concat(new[] { "touch Suction", "wait 0.5", "state", "leave Suction", "wait 0.5", "state" }).ToArray());
+			// A block leaving the trigger does not end the pull; only the player does.
+			string[] run = Host.Run(Host.NewDataDir(), Playing.Concat(new[] { "touch Suction", "hit Block 0 1", "click Suction Suction.OnTriggerExit2D Block",
+				"wait 0.5", "state", "leave Suction", "wait 0.5", "state" }).ToArray());
 
-			Assert.Contains("body SuctionBody pos 11.", run[6]);
-			Assert.Contains("gravity 0", run[6]);
+			Assert.Contains("body SuctionBody pos 11.", run[8]);
+			Assert.Contains("gravity 0", run[8]);
 			Assert.Contains("gravity 1", run.Last("state"));
+		}
+
+		[Fact]
+		public void APlayerThatLeavesTheExitBeforeTheLaunchMovesAgain()
+		{
+			string[] run = Host.Run(Host.NewDataDir(), Playing.Concat(new[] { "touch Warp", "wait 0.6", "state", "leave Warp", "hold 1", "state" }).ToArray());
+
+			Assert.Equal(new[] { 20.0f, 4.0f }, Position(run[6]));
+			float[] moved = Position(run.Last("state"));
+			Assert.True(moved[0] > 20.5f && moved[1] > 4.5f, run.Last("state"));
 		}
 
 		[Fact]
