@@ -16,7 +16,7 @@ public class GameOver : PopupBase
 
 		AdRectangle.Show(AdRectangle.AdType.GameOver);
 		// Each game over shown counts toward UIManager's video offer.
-		++UIManager.ReccommendCount;
+		++UIManager.RecommendCount;
 	}
 
 	public override void OnClose()

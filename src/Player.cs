@@ -633,7 +633,7 @@ public class Player : MonoBehaviour
 		{
 			_Update = UpdateWaitWarp;
 			// Reuses the timer as a countdown of the exit warp's interval.
-			_TimerWarp = WarpManager.Instance.GetInteval(_ToWarp);
+			_TimerWarp = WarpManager.Instance.GetInterval(_ToWarp);
 
 			// Moved to layer 11 while waiting at the exit; FinishWarp restores the saved layer.
 			gameObject.layer = 11;

@@ -211,7 +211,7 @@ public class PlayerManager : Singleton<PlayerManager> {
   //---------------------------------------
   // 仮リスポーン地点の設定
   //---------------------------------------
-  public void SetReservRespawn(Respawn.Data data) {
+  public void SetReserveRespawn(Respawn.Data data) {
     // 今まで設定したリスポーン地点より前か仮設定されていないならより座標のデータを設定
     if(_ReserveRespawn == null || data.Pos.x > _ReserveRespawn.Pos.x) {
       _ReserveRespawn = data;

@@ -75,7 +75,7 @@ public class Respawn : MonoBehaviour {
       data.Size = Size;
       
       // A copy is handed over so the stored reserve is independent of this local object.
-      Singleton<PlayerManager>.Instance.SetReservRespawn(data.Clone() as Data);  // 更新
+      Singleton<PlayerManager>.Instance.SetReserveRespawn(data.Clone() as Data);  // 更新
 
       // ラインを非表示
       transform.GetChild(0).GetComponent<LineRenderer>().enabled = false;

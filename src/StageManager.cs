@@ -91,7 +91,7 @@ public class StageManager : Singleton<StageManager>
 	public void JumpNextStage()
 	{
 		GameManager.RetryCount = 0;
-		UIManager.ReccommendCount = 0;
+		UIManager.RecommendCount = 0;
 		// Clamped so that moving past the last stage reloads the last one.
 		_StageNo = Mathf.Min(_StageNo+1, _SceneName.Count-1);
 		SceneManager.LoadScene(_SceneName[_StageNo]);
@@ -100,7 +100,7 @@ public class StageManager : Singleton<StageManager>
 	public void JumpStage(int no)
 	{
 		GameManager.RetryCount = 0;
-		UIManager.ReccommendCount = 0;
+		UIManager.RecommendCount = 0;
 		_StageNo = no;
 		SceneManager.LoadScene(_SceneName[_StageNo]);
 	}

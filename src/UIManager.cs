@@ -6,7 +6,7 @@ public class UIManager : Singleton<UIManager>
     [SerializeField]
     public GameObject Canvas;
 
-    public static int ReccommendCount = 0;
+    public static int RecommendCount = 0;
 
     /// <summary>
     /// ポップアップ表示中かどうか
@@ -102,13 +102,13 @@ public class UIManager : Singleton<UIManager>
     public void OnGameOver()
     {
         // The video offer needs three things: a key stage, a stage not yet cleared, and
-        // ReccommendCount + 1 reaching the interval. With an interval of 3, the count must already
+        // RecommendCount + 1 reaching the interval. With an interval of 3, the count must already
         // be 2. The count is only reset here.
         if (SaveUtility.IsKeyStage() &&
-            ReccommendCount + 1 >= Define.RECOMMEND_VIDEO_INTERVAL &&
+            RecommendCount + 1 >= Define.RECOMMEND_VIDEO_INTERVAL &&
             !Singleton<SaveManager>.Instance.Stage[Singleton<StageManager>.Instance.StageNo].IsClear) {
 
-            ReccommendCount = 0;
+            RecommendCount = 0;
             _RecommendVideo.OnOpen();
 
         } else {

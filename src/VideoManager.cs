@@ -11,7 +11,7 @@ public class VideoManager : Singleton<VideoManager>
     }
 
     private bool _IsLoad = false;
-    private System.Action _CallbackComplate;
+    private System.Action _CallbackComplete;
     private bool _IsPrepareShow = false;
     private float _WaitLoadingTimer; // ローディングにかかる時間を計測
 
@@ -83,7 +83,7 @@ public class VideoManager : Singleton<VideoManager>
         } else {
             Load();
         }
-        _CallbackComplate = cb;
+        _CallbackComplete = cb;
     }
 
     private void Play()
@@ -130,10 +130,10 @@ public class VideoManager : Singleton<VideoManager>
             Obj.SendMessage("CB_FailToLoad");
         }
         // The completion callback runs on failure as well as on completion, but never on cancel.
-        if (_CallbackComplate != null)
+        if (_CallbackComplete != null)
         {
-            _CallbackComplate();
-            _CallbackComplate = null;
+            _CallbackComplete();
+            _CallbackComplete = null;
         }
     }
 
@@ -147,10 +147,10 @@ public class VideoManager : Singleton<VideoManager>
         {
             Obj.SendMessage("CB_Complete");
         }
-        if (_CallbackComplate != null)
+        if (_CallbackComplete != null)
         {
-            _CallbackComplate();
-            _CallbackComplate = null;
+            _CallbackComplete();
+            _CallbackComplete = null;
         }
     }
 
@@ -159,7 +159,7 @@ public class VideoManager : Singleton<VideoManager>
         Debug.Log("Adstir OnCancel.");
         _IsLoad = false;
         _IsPrepareShow = false;
-        _CallbackComplate = null;
+        _CallbackComplete = null;
         if (Obj != null)
         {
             Obj.SendMessage("CB_Cancel");

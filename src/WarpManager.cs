@@ -64,7 +64,7 @@ public class WarpManager : Singleton<WarpManager>
     /// </summary>
     /// <returns>The interval.</returns>
     /// <param name="warp">Warp.</param>
-    public float GetInteval(GimmickWarp warp)
+    public float GetInterval(GimmickWarp warp)
     {
         float ret = 0;
         int idx = -1;

@@ -140,11 +140,11 @@ namespace Tests
 				Assert.Same(b, manager.GetPair(a));
 				Assert.Same(a, manager.GetPair(b));
 				Assert.Same(lone, manager.GetPair(lone));
-				Assert.Equal(0.0f, manager.GetInteval(b));
-				Assert.Equal(0.1f, manager.GetInteval(b), 3);
-				Assert.Equal(0.2f, manager.GetInteval(b), 3);
+				Assert.Equal(0.0f, manager.GetInterval(b));
+				Assert.Equal(0.1f, manager.GetInterval(b), 3);
+				Assert.Equal(0.2f, manager.GetInterval(b), 3);
 				Engine.Run(1.0f);
-				Assert.Equal(0.0f, manager.GetInteval(b));
+				Assert.Equal(0.0f, manager.GetInterval(b));
 			}
 			finally
 			{
@@ -166,8 +166,8 @@ namespace Tests
 		public void TheFurthestCheckpointIsKeptForTheRespawn()
 		{
 			PlayerManager first = new GameObject("Manager").AddComponent<PlayerManager>();
-			first.SetReservRespawn(new Respawn.Data { Pos = new Vector3(25, 0, 0), Size = Define.SizeDef.Large });
-			first.SetReservRespawn(new Respawn.Data { Pos = new Vector3(10, 0, 0), Size = Define.SizeDef.Small });
+			first.SetReserveRespawn(new Respawn.Data { Pos = new Vector3(25, 0, 0), Size = Define.SizeDef.Large });
+			first.SetReserveRespawn(new Respawn.Data { Pos = new Vector3(10, 0, 0), Size = Define.SizeDef.Small });
 			first.ConfirmRespawn();
 			UnityEngine.Object.DestroyImmediate(first.gameObject);
 
