@@ -32,10 +32,10 @@ public class StagePanel : MonoBehaviour
 		_Unlock = transform.FindChild("Unlock").gameObject;
 
 		// No must be assigned before Start, because it indexes the save data.
-		SaveManager.StageData savesdata = Singleton<SaveManager>.Instance.Stage[No];
-		_IsClear		= savesdata.IsClear;
-		_IsReleased		= savesdata.IsReleased;
-		_IsGrow			= savesdata.IsGrow;
+		SaveManager.StageData saveData = Singleton<SaveManager>.Instance.Stage[No];
+		_IsClear		= saveData.IsClear;
+		_IsReleased		= saveData.IsReleased;
+		_IsGrow			= saveData.IsGrow;
 
 		if(_IsClear)
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 public class Suction : MonoBehaviour
 {
 	//=== Constants ===============
-	const float _Power = 20.0f;
+	const float Power = 20.0f;
 
 	//=== Private Property ===============
 	Rigidbody2D _Rigid;
@@ -47,7 +47,7 @@ public class Suction : MonoBehaviour
 				Vector3 vec = _Player.position - transform.position;
 				vec.Normalize();
 
-				_Rigid.AddForce(vec * _Power);
+				_Rigid.AddForce(vec * Power);
 				// Gravity is off while pulling and set back to 1 on exit, so any other gravity
 				// scale is overwritten.
 				_Rigid.gravityScale = 0;
