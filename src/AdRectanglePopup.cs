@@ -56,9 +56,6 @@ public class AdRectanglePopup : MonoBehaviour
 		ADGRectanglePopupSDK.Margin = new int[]{0, 0, 0, Utility.ScalingHeight(Bottom)};
 		ADGRectanglePopupSDK.initADG();
 		ADGRectanglePopupSDK.hideADG();
-
-		// ポップアップマージン.
-		float scale_ratio = Define.BASE_SCREEN_HEIGHT / Resolution.height; // 基準とする解像度で見積もった解像の比.
 	}
 
 	/// <summary>

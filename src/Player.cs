@@ -303,7 +303,7 @@ public class Player : MonoBehaviour
 
 		{
 			GameObject asset = Resources.Load<GameObject>("EffectDie");
-			GameObject effect = GameObject.Instantiate(asset) as GameObject;
+			GameObject effect = GameObject.Instantiate(asset);
 			effect.transform.position = transform.position;
 			effect.transform.localScale = transform.localScale;
 		}

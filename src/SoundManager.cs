@@ -54,7 +54,7 @@ public class SoundManager : Singleton<SoundManager>
 	{
 		get
 		{
-			return (Bgm)_PlayingBgm;
+			return _PlayingBgm;
 		}
 	}
 
@@ -69,7 +69,7 @@ public class SoundManager : Singleton<SoundManager>
 
 	AudioSource _CurrentBgm;
 
-	int _PlayingBgm = (int)Bgm.None;
+	Bgm _PlayingBgm = Bgm.None;
 
 	void Awake()
 	{
@@ -94,7 +94,7 @@ public class SoundManager : Singleton<SoundManager>
 				var asobj = bgmobj.gameObject.AddComponent<AudioSource>();
 				// Each source gets its own clip copy, so Num sources per entry allow that many
 				// overlapping plays.
-				asobj.clip = Instantiate(pool.Clip) as AudioClip;
+				asobj.clip = Instantiate(pool.Clip);
 				asobj.playOnAwake = false;
 				asobj.loop = true;
 
@@ -110,7 +110,7 @@ public class SoundManager : Singleton<SoundManager>
 			for(int i=0; i<pool.Num; ++i)
 			{
 				var asobj = seobj.gameObject.AddComponent<AudioSource>();
-				asobj.clip = Instantiate(pool.Clip) as AudioClip;
+				asobj.clip = Instantiate(pool.Clip);
 				asobj.playOnAwake = false;
 
 				list.Add(asobj);
@@ -138,7 +138,7 @@ public class SoundManager : Singleton<SoundManager>
 		if(SoundManager.Instance == null)
 		{
 			var resobj = Resources.Load<GameObject>("SoundManager");
-			var obj = Instantiate(resobj) as GameObject;
+			var obj = Instantiate(resobj);
 			obj.name = "SoundManager";
 		}
 	}
@@ -157,7 +157,7 @@ public class SoundManager : Singleton<SoundManager>
 			return;
 
 		// 同じ曲ならスルー
-		if(_PlayingBgm == (int)bgm)
+		if(_PlayingBgm == bgm)
 		{
 			return;
 		}
@@ -169,7 +169,7 @@ public class SoundManager : Singleton<SoundManager>
 		}
 
 		// 曲を再生する
-		_PlayingBgm = (int)bgm;
+		_PlayingBgm = bgm;
 		// Only the first source of each BGM pool is used.
 		_CurrentBgm = _Bgm[bgm][0];
 		_CurrentBgm.Play();
@@ -197,7 +197,7 @@ public class SoundManager : Singleton<SoundManager>
 	/// <param name="time">移行時間。0ですぐに止める。</param>
 	public void StopBgm(float time)
 	{
-		_PlayingBgm = (int)Bgm.None;
+		_PlayingBgm = Bgm.None;
 
 		// When sound is off, the track is left running at zero volume and only the state is
 		// cleared.
@@ -218,7 +218,7 @@ public class SoundManager : Singleton<SoundManager>
 
 	public void PauseBgm()
 	{
-		if(_PlayingBgm == (int)Bgm.None)
+		if(_PlayingBgm == Bgm.None)
 			return;
 
 		_CurrentBgm.Pause();
@@ -226,7 +226,7 @@ public class SoundManager : Singleton<SoundManager>
 
 	public void ResumeBgm()
 	{
-		if(_PlayingBgm == (int)Bgm.None)
+		if(_PlayingBgm == Bgm.None)
 			return;
 		
 		_CurrentBgm.UnPause();

@@ -231,8 +231,7 @@ public class UIManager : Singleton<UIManager>
 
     private bool IsTutorialTap()
     {
-        bool ret = true;
-        return ret;
+        return true;
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ public class Utility {
 		// This divides by the base aspect and multiplies by the device aspect. For example, a base
 		// aspect of 1.5, a device aspect of 2.0 and y = 300 give 400.
 		float baseHeight = Define.BASE_SCREEN_HEIGHT / Define.BASE_SCREEN_WIDTH;
-		float aspect = (float)Resolution.height / (float)Resolution.width;
+		float aspect = (float)Resolution.height / Resolution.width;
 		float newHeight = y / baseHeight;
 
 		return newHeight * aspect;
@@ -48,7 +48,7 @@ public class Utility {
 	/// 基準より縦長の画面か
 	/// </summary>
 	public static bool IsTall() {
-		return (float)Resolution.height / (float)Resolution.width > Define.BASE_SCREEN_HEIGHT / Define.BASE_SCREEN_WIDTH;
+		return (float)Resolution.height / Resolution.width > Define.BASE_SCREEN_HEIGHT / Define.BASE_SCREEN_WIDTH;
 	}
 
     public static void Nothing()
@@ -125,8 +125,7 @@ public class Utility {
     {
         // A time of Unspecified kind is treated as local before conversion. For example,
         // 1970-01-01 00:00:01 UTC gives 1000.
-        DateTime _time = time.ToUniversalTime();
-        return (long)(_time - UNIX_EPOCH).TotalMilliseconds;
+        return (long)(time.ToUniversalTime() - UNIX_EPOCH).TotalMilliseconds;
     }
 
     /// <summary>
