@@ -315,13 +315,13 @@ public class Select : MonoBehaviour {
 	// ボタンの状態を設定する
 	//---------------------------------------
 	void SetButton() {
-		// Page 1 and 3 only disable one button; leaving either end re-enables both.
+		// The first and last page only disable one button; leaving either end re-enables both.
 		if(_Page == 1) {
 			if(PrevButton.interactable) {
 				PrevButton.interactable = false;
 			}
 		}
-		else if(_Page == 3) {
+		else if(_Page == MaxPage) {
 			if(NextButton.interactable) {
 				NextButton.interactable = false;
 			}
@@ -365,7 +365,7 @@ public class Select : MonoBehaviour {
 		}
 		// 計算してページ設定
 		int page = (lastStage-1) / (MaxH*MaxW);
-		_Page = Mathf.Clamp(page+1, 1, 3);
+		_Page = Mathf.Clamp(page+1, 1, MaxPage);
 		_PageTarget = _Page;
 
 		// 座標セット
@@ -397,7 +397,7 @@ public class Select : MonoBehaviour {
   //---------------------------------------
   public void OnPrevPage() {
     // Clamped so the first page has no previous page; no scroll starts if unchanged.
-    _PageTarget = Mathf.Clamp(_Page-1, 1, 3);
+    _PageTarget = Mathf.Clamp(_Page-1, 1, MaxPage);
     if(_PageTarget != _Page) {
       // 左右スクロール開始
       _Update = UpdateScroll;
@@ -410,7 +410,7 @@ public class Select : MonoBehaviour {
   //---------------------------------------
   public void OnNextPage() {
     // Clamped so the last page has no next page; no scroll starts if unchanged.
-    _PageTarget = Mathf.Clamp(_Page+1, 1, 3);
+    _PageTarget = Mathf.Clamp(_Page+1, 1, MaxPage);
     if(_PageTarget != _Page) {
       // 左右スクロール開始
       _Update = UpdateScroll;
