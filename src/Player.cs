@@ -13,9 +13,9 @@ public class Player : MonoBehaviour
 {
 	const float MAX_SPEED = 2.0f;
 	const float DeadSec = 0.2f;
-	const float GoalDistance1 = 1.0f;
-	const float GoalDistance2 = 1.5f;
-	const float GoalDistance3 = 0.5f;
+	const float GoalReachDistance = 1.0f;
+	const float GoalPassDistance = 1.5f;
+	const float GoalPassDistanceSmall = 0.5f;
 	const float GoalSpeed = 15.0f;
 	const float WarpMoveSec = 0.5f;
 	const float WarpMinScale = 0.25f;
@@ -374,7 +374,7 @@ public class Player : MonoBehaviour
 
 	void UpdateGoal()
 	{
-		if(Vector2.Distance(_GoalPos, transform.position) <= GoalDistance1)
+		if(Vector2.Distance(_GoalPos, transform.position) <= GoalReachDistance)
 		{
 			_Update = UpdatePostGoal;
 			GetComponent<SpriteRenderer>().enabled = false;
@@ -390,11 +390,11 @@ public class Player : MonoBehaviour
 
 	void UpdatePostGoal()
 	{
-		float limit = GoalDistance2;
+		float limit = GoalPassDistance;
 		// The smallest size stops closer, 0.5 instead of 1.5 past the goal.
 		if(PlayerManager.Instance.SizeLevel == Define.MIN_SIZE_LEVEL)
 		{
-			limit = GoalDistance3;
+			limit = GoalPassDistanceSmall;
 		}
 		if(Vector2.Distance(_GoalPos, transform.position) >= limit)
 		{
